@@ -68,6 +68,7 @@ namespace ParserThermoFile.Tests
             finally
             {
                 Console.SetOut(console);
+                Directory.Delete(folder, true);
             }
         }
 
