@@ -20,7 +20,7 @@ namespace RawFileReaderDotNetExample
         {
             try
             {
-                IRawDataPlus rawFile = RawFileReaderAdapter.FileFactory(rawFileLocation);
+                using IRawDataPlus rawFile = RawFileReaderAdapter.FileFactory(rawFileLocation);
 
                 // The open and error checks run before SelectInstrument. Every scan call below
                 // needs an open file with an MS device selected.
@@ -134,9 +134,9 @@ namespace RawFileReaderDotNetExample
             }
             catch (Exception e)
             {
-                // Library and I/O errors are only printed here. The method returns normally, so
-                // Main still returns 0.
+                // Library and I/O errors are printed here, and Main returns 1.
                 Console.WriteLine("Error accessing RAWFileReader library! - " + e);
+                exitCode = 1;
             }
         }
         /// <summary>
@@ -179,6 +179,7 @@ namespace RawFileReaderDotNetExample
         private readonly string MZ_INTENSITY_FORMATTOR_UPTO_FIVE_DECIMAL = "0.00000";
         private readonly string FORMATTOR_UPTO_FIVE_DECIMAL = "0.00000";
         private readonly string HEADER_INFORMATION_SEPARATOR = "; ";
+        private int exitCode = 0;
 
         /// <summary>
         /// Writes a header line and then peak lines as mass, intensity and charge, separated by
@@ -189,7 +190,7 @@ namespace RawFileReaderDotNetExample
         {
             try
             {
-                IRawDataPlus rawFile = RawFileReaderAdapter.FileFactory(rawFileLocation);
+                using IRawDataPlus rawFile = RawFileReaderAdapter.FileFactory(rawFileLocation);
 
                 if (!rawFile.IsOpen || rawFile.IsError)
                 {
@@ -224,8 +225,8 @@ namespace RawFileReaderDotNetExample
                 using (StreamWriter rfileWriter = new StreamWriter(outputFileLocation))
                 {
                     // Only the first totalScansCount entries of the array are processed. The array
-                    // is sized from the same count in Main.
-                    for (int i = 0; i < totalScansCount; i++)
+                    // is sized from the same count in Main, and its first unfilled (0) slot ends it.
+                    for (int i = 0; i < totalScansCount && selectedScanNoArray[i] != 0; i++)
                     {
                         lineData = new StringBuilder();
                         int scanNum = selectedScanNoArray[i];
@@ -439,6 +440,7 @@ namespace RawFileReaderDotNetExample
             catch (Exception e)
             {
                 Console.WriteLine("Error accessing RAWFileReader library! - " + e);
+                exitCode = 1;
             }
         }
 
@@ -463,7 +465,8 @@ namespace RawFileReaderDotNetExample
         }
 
         /// <summary>
-        /// Main returns 1 only when exactly one argument is given, and 0 otherwise.
+        /// Main returns 1 when fewer than four arguments are given or a library or I/O error is
+        /// caught, and 0 otherwise.
         /// </summary>
         static int Main(string[] args)
         {
@@ -471,9 +474,9 @@ namespace RawFileReaderDotNetExample
             string outputFileLocation = string.Empty;
 
             ParserThermoFile obj = new ParserThermoFile();
-            if (1 == args.Length)
+            if (args.Length < 4)
             {
-                Console.WriteLine("Please check for the correct options: " + args[0] + " analysis1");
+                Console.WriteLine("Please check for the correct options: " + string.Join(" ", args) + " analysis1");
                 return 1;
             }
 
@@ -558,10 +561,10 @@ namespace RawFileReaderDotNetExample
             }
             else
             {
-                Console.WriteLine(" There may be some error in command like arguments, please check.... " + args);
+                Console.WriteLine(" There may be some error in command like arguments, please check.... " + string.Join(" ", args));
             }
 
-            return 0;
+            return obj.exitCode;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the data types of Thermo Fisher's RawFileReader library: only the types and
 // members that ParserThermoFile uses, filled from a plain-text description of a RAW file.
+using System;
 using ThermoFisher.CommonCore.Data.Business;
 using ThermoFisher.CommonCore.Data.FilterEnums;
 
@@ -48,7 +49,7 @@ namespace ThermoFisher.CommonCore.Data.FilterEnums
 
 namespace ThermoFisher.CommonCore.Data.Interfaces
 {
-    public interface IRawDataPlus
+    public interface IRawDataPlus : IDisposable
     {
         bool IsOpen { get; }
         bool IsError { get; }

@@ -126,6 +126,14 @@ namespace ThermoFisher.CommonCore.RawFileReader
             return path;
         }
 
+        /// <summary>
+        /// Marks the file closed. No handle is held: the whole file is read when it is opened.
+        /// </summary>
+        public void Dispose()
+        {
+            IsOpen = false;
+        }
+
         public void SelectInstrument(Device device, int number)
         {
             isInstrumentSelected = device == Device.MS && number == 1;

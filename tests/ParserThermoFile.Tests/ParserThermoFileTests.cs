@@ -188,8 +188,8 @@ namespace ParserThermoFile.Tests
             var usage = Run(Raw, "", "-getScansHeaders");
             Assert.Equal((1, "Please check for the correct options: -getScansHeaders analysis1\n"), (usage.Code, usage.Printed));
 
-            var unknownMode = Run(Raw, "", "-getScans", "raw.txt", "1", "out.txt");
-            Assert.Equal((0, " There may be some error in command like arguments, please check.... System.String[]\n", (string[])null), unknownMode);
+            var unknownMode = Run(Raw, "", "-getScans", "raw", "1", "out");
+            Assert.Equal((0, " There may be some error in command like arguments, please check.... -getScans raw 1 out\n", (string[])null), unknownMode);
 
             var missing = Run(null, "1\n", "-getScansData", "raw.txt", "1", "out.txt", "-isToReadCentroidedData", "y", "-centroidPeakWidth", "0.5", "-isToReadProfileModeLabelData", "n", "-isToReadProfileMode_LabelData_CustomTopPeaks", "n", "-selectedScansCount", "1", "-selectedScanNumberFilePath", "scans.txt");
             Assert.Equal((0, "Unable to access the RAW file using the RawFileReader class!\n", (string[])null), missing);
@@ -199,7 +199,7 @@ namespace ParserThermoFile.Tests
             Assert.Null(acquiring.Lines);
 
             var unknownScan = Run(Raw, "99\n", "-getScansData", "raw.txt", "1", "out.txt", "-isToReadCentroidedData", "y", "-centroidPeakWidth", "0.5", "-isToReadProfileModeLabelData", "n", "-isToReadProfileMode_LabelData_CustomTopPeaks", "n", "-selectedScansCount", "1", "-selectedScanNumberFilePath", "scans.txt");
-            Assert.Equal(0, unknownScan.Code);
+            Assert.Equal(1, unknownScan.Code);
             Assert.StartsWith("Error accessing RAWFileReader library! - ", unknownScan.Printed);
         }
     }
