@@ -75,21 +75,21 @@ namespace RawFileReaderDotNetExample
                         if (!string.IsNullOrEmpty(scanFilter.ToString()) && (int)scanFilter.MSOrder > 1)
                         {
                             precursorMass = scanEvent.GetReaction(0).PrecursorMass;
-                            ThermoFisher.CommonCore.Data.Business.LogEntry z = rawFile.GetTrailerExtraInformation(scanNum);
+                            ThermoFisher.CommonCore.Data.Business.LogEntry trailerData = rawFile.GetTrailerExtraInformation(scanNum);
 
                             double monoMZ = 0.0;
-                            for (int i = 0; i < z.Length; i++)
+                            for (int i = 0; i < trailerData.Length; i++)
                             {
                                 // Labels are matched exactly, including the trailing colon. A
                                 // trailer entry spelled any other way leaves monoMZ at 0 and
                                 // charge at 0.
-                                if (z.Labels[i] == "Monoisotopic M/Z:")
+                                if (trailerData.Labels[i] == "Monoisotopic M/Z:")
                                 {
-                                    monoMZ = Convert.ToDouble(z.Values[i]);
+                                    monoMZ = Convert.ToDouble(trailerData.Values[i]);
                                 }
-                                if (z.Labels[i] == "Charge State:")
+                                if (trailerData.Labels[i] == "Charge State:")
                                 {
-                                    charge = Convert.ToInt32(z.Values[i]);
+                                    charge = Convert.ToInt32(trailerData.Values[i]);
                                 }
                             }
                             // The monoisotopic value replaces the reaction precursor mass only
@@ -250,18 +250,18 @@ namespace RawFileReaderDotNetExample
                         if (!string.IsNullOrEmpty(scanFilter.ToString()) && (int)scanFilter.MSOrder > 1)
                         {
                             precursorMass = scanEvent.GetReaction(0).PrecursorMass;
-                            ThermoFisher.CommonCore.Data.Business.LogEntry z = rawFile.GetTrailerExtraInformation(scanNum);
+                            ThermoFisher.CommonCore.Data.Business.LogEntry trailerData = rawFile.GetTrailerExtraInformation(scanNum);
 
                             double monoMZ = 0.0;
-                            for (int j = 0; j < z.Length; j++)
+                            for (int j = 0; j < trailerData.Length; j++)
                             {
-                                if (z.Labels[j] == "Monoisotopic M/Z:")
+                                if (trailerData.Labels[j] == "Monoisotopic M/Z:")
                                 {
-                                    monoMZ = Convert.ToDouble(z.Values[j]);
+                                    monoMZ = Convert.ToDouble(trailerData.Values[j]);
                                 }
-                                if (z.Labels[j] == "Charge State:")
+                                if (trailerData.Labels[j] == "Charge State:")
                                 {
-                                    charge = Convert.ToInt32(z.Values[j]);
+                                    charge = Convert.ToInt32(trailerData.Values[j]);
                                 }
                             }
                             if (monoMZ > 0.0)
