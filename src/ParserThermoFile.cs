@@ -485,8 +485,8 @@ namespace RawFileReaderDotNetExample
             string getScansHeaders = "-getScansHeaders";
             string getScansData = "-getScansData";
             // Both upper and lower case y switch an option on. Any other value leaves it off.
-            String isToReadCentroidedData_Y = "y";
-            String isToReadCentroidedData_y = "Y";
+            String switchOn_y = "y";
+            String switchOn_Y = "Y";
             String subOption = args[0];
             rawFileLocation = args[1];
             // args[2] is read but not used by either mode.
@@ -502,7 +502,7 @@ namespace RawFileReaderDotNetExample
                 String isToReadCentroidedDataOption = args[4];
                 String isToReadCentroidedData = args[5];
                 Boolean isCentroided = false;
-                if (isToReadCentroidedData.Equals(isToReadCentroidedData_Y) || isToReadCentroidedData.Equals(isToReadCentroidedData_y))
+                if (isToReadCentroidedData.Equals(switchOn_y) || isToReadCentroidedData.Equals(switchOn_Y))
                 {
                     isCentroided = true;
                 }
@@ -519,7 +519,7 @@ namespace RawFileReaderDotNetExample
                 String isToReadProfileModeLabelData = args[9];
 
                 Boolean isProfileLabeled = false;
-                if (isToReadProfileModeLabelData.Equals(isToReadCentroidedData_Y) || isToReadProfileModeLabelData.Equals(isToReadCentroidedData_y))
+                if (isToReadProfileModeLabelData.Equals(switchOn_y) || isToReadProfileModeLabelData.Equals(switchOn_Y))
                 {
                     isProfileLabeled = true;
                 }
@@ -527,7 +527,7 @@ namespace RawFileReaderDotNetExample
                 String isToReadProfileMode_LabelData_CustomTopPeaksOption = args[10];
                 String isToReadProfileMode_LabelData_CustomTopPeaks = args[11];
                 Boolean isProfile_LabelData_CustomTopPeaks = false;
-                if (isToReadProfileMode_LabelData_CustomTopPeaks.Equals(isToReadCentroidedData_Y) || isToReadProfileMode_LabelData_CustomTopPeaks.Equals(isToReadCentroidedData_y))
+                if (isToReadProfileMode_LabelData_CustomTopPeaks.Equals(switchOn_y) || isToReadProfileMode_LabelData_CustomTopPeaks.Equals(switchOn_Y))
                 {
                     isProfile_LabelData_CustomTopPeaks = true;
                 }
