@@ -186,7 +186,7 @@ namespace RawFileReaderDotNetExample
         /// tabs, for each selected scan. Exactly one mode applies per scan: centroid, then plain
         /// profile, then labeled profile.
         /// </summary>
-        private void getSelectedScansData(string rawFileLocation, String outputFileLocation, int[] selectedScanNoArray, int totalScansCount, Boolean isToReadCentroidedData, double centroidPeakWidth, Boolean isToReadProfileModeLabelData, Boolean isToReadProfileMode_LabelData_CustomTopPeaks)
+        private void getSelectedScansData(string rawFileLocation, String outputFileLocation, int[] selectedScanNoArray, int totalScansCount, Boolean isCentroided, double centroidPeakWidth, Boolean isProfileLabeled, Boolean isProfile_LabelData_CustomTopPeaks)
         {
             try
             {
@@ -210,9 +210,6 @@ namespace RawFileReaderDotNetExample
 
                 rawFile.SelectInstrument(Device.MS, 1);
                 double centroidPeakWidthValue = 0.0;
-                Boolean isCentroided = isToReadCentroidedData;
-                Boolean isProfileLabeled = isToReadProfileModeLabelData;
-                Boolean isProfile_LabelData_CustomTopPeaks = isToReadProfileMode_LabelData_CustomTopPeaks;
                 // The peak width is kept only for centroid reads. Otherwise the settings line
                 // reports 0.
                 if (isCentroided)
